@@ -229,10 +229,11 @@ namespace _3D_Printing_App
                 // "C:\\parts\\gear.dwg" gives "gear.dwg".
                 string currdoc = doc.Name.Substring(doc.Name.LastIndexOf("\\") + 1, doc.Name.Length - (doc.Name.LastIndexOf("\\") + 1));
                 // The buffer starts with the drawing name and gets a capacity of 260, and that
-                // capacity is passed to the native call as the buffer length.
+                // capacity is passed to the native call as the buffer length. The call writes the
+                // temporary STL path back into it, and the STL is written there.
                 System.Text.StringBuilder sb = new System.Text.StringBuilder(currdoc, 260);
                 GetTempStlFilePath(sb, sb.Capacity);
-                string filePath = currdoc;
+                string filePath = sb.ToString();
 
                 Editor ed = doc.Editor;
 

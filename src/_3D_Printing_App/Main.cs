@@ -55,14 +55,17 @@ namespace _3D_Printing_App
         void Autodesk.AutoCAD.Runtime.IExtensionApplication.Initialize()
         {
             // If the ribbon does not exist yet, the menu entry is added the first time the
-            // application menu opens. Otherwise it is added right away.
+            // application menu opens, and the panel once the ribbon is initialized. Otherwise both
+            // are added right away.
             if (ComponentManager.Ribbon == null)
             {
                 ComponentManager.ApplicationMenu.Opening += ApplicationMenu_Opening;
+                ComponentManager.ItemInitialized += Ribbon_Initialized;
             }
             else
             {
                 Menuadd();
+                Ribbonadd();
             }
         }
 

@@ -31,11 +31,13 @@ namespace Host
                 ((IExtensionApplication)Activator.CreateInstance(type)).Initialize();
             }
             Application.DocumentManager.MdiActiveDocument = OpenDrawing(args[1], int.Parse(args[2]), args.Skip(3));
+            ILookup<string, MethodInfo> commands = types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static))
+                .Where(m => m.IsDefined(typeof(CommandMethodAttribute)))
+                .ToLookup(m => m.GetCustomAttribute<CommandMethodAttribute>().GlobalName, StringComparer.OrdinalIgnoreCase);
             Console.Write("Command: ");
             for (string typed; (typed = Console.ReadLine()?.Trim()) != null; Console.Write("Command: "))
             {
-                MethodInfo command = types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static)).FirstOrDefault(
-                    m => string.Equals(m.GetCustomAttribute<CommandMethodAttribute>()?.GlobalName, typed, StringComparison.OrdinalIgnoreCase));
+                MethodInfo command = commands[typed].FirstOrDefault();
                 if (command == null)
                 {
                     Console.WriteLine("Unknown command \"" + typed + "\".");

@@ -445,9 +445,14 @@ namespace _3D_Printing_App
                                                             else if (lastone)
                                                             {
                                                                 full3dclone.StlOut(filePath, false);
-                                                                full3dclone.Dispose();
                                                             }
                                                         }
+                                                    }
+                                                    // The union is disposed only once the last block's
+                                                    // solids are all united into it.
+                                                    if (lastone)
+                                                    {
+                                                        full3dclone.Dispose();
                                                     }
                                                     break;
                                                 default:

@@ -2,7 +2,8 @@
 // that the plug-in calls and the constructors that the host program needs to make a drawing. A solid or a mesh is a
 // list of triangles wound so that their normals point outwards; volume, centroid and extents are computed from them.
 // A union takes in the other solid's triangles and cuts no overlap away, so overlapping solids count twice in the
-// volume and keep their inner faces in the STL.
+// volume and keep their inner faces in the STL. Disposing a solid releases its triangles, as AutoCAD frees the native
+// object, so a disposed solid fails when it is used again.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -79,7 +80,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return MemberwiseClone();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
         }
     }
@@ -164,6 +165,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void BooleanOperation(BooleanOperationType operation, Solid3d solid)
         {
             corners = corners.Concat(solid.corners).ToArray();
+        }
+
+        public override void Dispose()
+        {
+            corners = null;
         }
 
         /// <summary>Writes the triangles as a binary STL file, the only format the plug-in asks for.</summary>

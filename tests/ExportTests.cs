@@ -102,6 +102,18 @@ namespace _3D_Printing_App.Tests
         }
 
         [Fact]
+        public void ABlockPickedAloneOrFirstIsWrittenWithAllItsSolids()
+        {
+            Open(2, "block:0,0,0,1,1,1/2,0,0,3,1,1");
+            MyCommands.SendToPrintService();
+            Assert.Equal(Expected(Union("0,0,0,1,1,1", "2,0,0,3,1,1")), File.ReadAllBytes(PrintService("gear.stl")));
+
+            Open(2, "block:0,0,0,1,1,1/2,0,0,3,1,1", "solid:4,0,0,5,1,1");
+            MyCommands.SendToPrintService();
+            Assert.Equal(Expected(Union("0,0,0,1,1,1", "2,0,0,3,1,1", "4,0,0,5,1,1")), File.ReadAllBytes(PrintService("gear.stl")));
+        }
+
+        [Fact]
         public void UnionReachingBelowZeroIsMovedOnlyOnceWhenWritten()
         {
             // The mesh takes the union below zero before the last pick. The union's min is (-2, 0, 0) and its

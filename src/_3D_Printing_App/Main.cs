@@ -304,6 +304,7 @@ namespace _3D_Printing_App
                                     case "INSERT":
                                         DBObjectCollection eBOs = new DBObjectCollection();
                                         (tr.GetObject((p1)[0], OpenMode.ForRead) as BlockReference).Explode(eBOs);
+                                        Solid3d blockclone = null;
                                         foreach (DBObject eBO in eBOs)
                                         {
                                             Solid3d subsol = eBO as Solid3d;
@@ -311,20 +312,30 @@ namespace _3D_Printing_App
                                             {
                                                 Solid3dMassProperties mp = subsol.MassProperties;
                                                 // Pieces with zero volume are skipped. All solids
-                                                // with volume write to the same filePath, one after
-                                                // another.
+                                                // with volume are united into one clone, which is
+                                                // written once.
                                                 if (mp.Volume > 0)
                                                 {
-                                                    Solid3d solclone = subsol.Clone() as Solid3d;
-                                                    if (solclone.GeometricExtents.MinPoint.X < 0 || solclone.GeometricExtents.MinPoint.Y < 0 || solclone.GeometricExtents.MinPoint.Z < 0)
+                                                    if (blockclone == null)
                                                     {
-                                                        MoveObject(solclone, filePath, true);
+                                                        blockclone = subsol.Clone() as Solid3d;
                                                     }
                                                     else
-                                                        solclone.StlOut(filePath, false);
-                                                    solclone.Dispose();
+                                                    {
+                                                        blockclone.BooleanOperation(BooleanOperationType.BoolUnite, subsol);
+                                                    }
                                                 }
                                             }
+                                        }
+                                        if (blockclone != null)
+                                        {
+                                            if (blockclone.GeometricExtents.MinPoint.X < 0 || blockclone.GeometricExtents.MinPoint.Y < 0 || blockclone.GeometricExtents.MinPoint.Z < 0)
+                                            {
+                                                MoveObject(blockclone, filePath, true);
+                                            }
+                                            else
+                                                blockclone.StlOut(filePath, false);
+                                            blockclone.Dispose();
                                         }
                                         break;
                                     default:
@@ -352,10 +363,20 @@ namespace _3D_Printing_App
                                         (tr.GetObject((p1)[0], OpenMode.ForRead) as BlockReference).Explode(eBOs);
                                         foreach (DBObject eBO in eBOs)
                                         {
-                                            // Each exploded entity takes the base slot in turn, so
-                                            // the entity that comes last in eBOs is the one used
-                                            // as the base.
-                                            full3dsol = (Solid3d)eBO;
+                                            // The block's first solid becomes the base and its other
+                                            // solids are united into it; other entities are skipped.
+                                            Solid3d subsol = eBO as Solid3d;
+                                            if (subsol != null)
+                                            {
+                                                if (full3dsol == null)
+                                                {
+                                                    full3dsol = subsol;
+                                                }
+                                                else
+                                                {
+                                                    full3dsol.BooleanOperation(BooleanOperationType.BoolUnite, subsol);
+                                                }
+                                            }
                                         }
                                         break;
                                     default:

@@ -196,10 +196,16 @@ namespace _3D_Printing_App
         {
             // The "as" cast gives null when the resource is missing or is not a Bitmap.
             System.Drawing.Bitmap bm = (Resources3yd.RM.GetObject(ico)) as System.Drawing.Bitmap;
-            // GetHbitmap creates a GDI bitmap handle, which is turned into a WPF image.
-            ImageSource ic = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bm.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            // GetHbitmap creates a GDI bitmap handle, which is turned into a WPF image. The WPF image
+            // holds its own copy, so the handle and the bitmap are freed.
+            IntPtr hbitmap = bm.GetHbitmap();
+            ImageSource ic = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hbitmap);
+            bm.Dispose();
             return ic;
         }
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
     }
     /// <summary>
     /// Holds the command that exports the selection to STL and the native entry points that locate

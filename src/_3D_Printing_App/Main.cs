@@ -489,6 +489,9 @@ namespace _3D_Printing_App
                                     }
                                     catch (Autodesk.AutoCAD.Runtime.Exception)
                                     {
+                                        // A failed union leaves no STL to upload, neither a partial one
+                                        // nor one from an earlier run.
+                                        File.Delete(filePath);
                                     }
 
                                 }

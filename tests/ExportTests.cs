@@ -138,6 +138,18 @@ namespace _3D_Printing_App.Tests
         }
 
         [Fact]
+        public void APickThatWritesNothingDoesNotUploadTheLastRunsStl()
+        {
+            Open(2, "solid:0,0,0,1,1,1");
+            MyCommands.SendToPrintService();
+            // A block whose only piece is flat has no volume, so nothing is written for it.
+            Open(2, "block:0,0,0,1,1,0");
+            MyCommands.SendToPrintService();
+
+            Assert.Single(File.ReadAllLines(PrintService("uploads.txt")));
+        }
+
+        [Fact]
         public void RibbonButtonAndMenuItemRunTheCommandAndOtherParametersDoNothing()
         {
             Open(2, "solid:1,1,1,2,2,2");

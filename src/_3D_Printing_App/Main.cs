@@ -254,6 +254,9 @@ namespace _3D_Printing_App
                 {
                     if (p.Value.Count > 0)
                     {
+                        // An STL left at filePath by an earlier run is removed, so only what this run
+                        // writes is uploaded.
+                        File.Delete(filePath);
                         Transaction tr = doc.TransactionManager.StartTransaction();
                         using (tr)
                         {
@@ -489,8 +492,8 @@ namespace _3D_Printing_App
                                     }
                                     catch (Autodesk.AutoCAD.Runtime.Exception)
                                     {
-                                        // A failed union leaves no STL to upload, neither a partial one
-                                        // nor one from an earlier run.
+                                        // A failed union may have left a partial STL, which is not
+                                        // uploaded.
                                         File.Delete(filePath);
                                     }
 
@@ -498,7 +501,7 @@ namespace _3D_Printing_App
                             }
                             tr.Commit();
                         }
-                        // The uploader is called only when an STL file is present at filePath.
+                        // The uploader is called only when this run wrote an STL file at filePath.
                         if (File.Exists(filePath))
                         {
                             int units = doc.Database.Lunits;

@@ -35,13 +35,11 @@ namespace _3D_Printing_App
         /// </summary>
         public void Execute(object parameter)
         {
-            RibbonButton b = parameter as RibbonButton;
-            RibbonMenuItem m = parameter as RibbonMenuItem;
-            if (b != null)
+            if (parameter is RibbonButton)
             {
                 MyCommands.SendToPrintService();
             }
-            else if (m != null)
+            else if (parameter is RibbonMenuItem)
             {
                 MyCommands.SendToPrintService();
             }

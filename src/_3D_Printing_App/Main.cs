@@ -113,13 +113,13 @@ namespace _3D_Printing_App
                         appItem.ShowText = true;
                         appItem.Size = RibbonItemSize.Standard;
 
-                        // The cast chain treats the matched item as a RibbonMenuItem so that its
-                        // Items collection can be used.
+                        // The matched item is cast to ApplicationMenuItem so that its Items
+                        // collection can be used.
                         for (int i = 0; i < am.MenuContent.Items.Count; i++)
                         {
                             if (am.MenuContent.Items[i].Id == "AcPublish")
                             {
-                                ((RibbonMenuItem)(ApplicationMenuItem)((Collection<RibbonItem>)am.MenuContent.Items)[i]).Items.Add(appItem);
+                                ((ApplicationMenuItem)am.MenuContent.Items[i]).Items.Add(appItem);
                             }
                         }
 

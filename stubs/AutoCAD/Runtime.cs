@@ -1,6 +1,5 @@
 // Stand-in for AutoCAD's runtime API (Autodesk.AutoCAD.Runtime): not AutoCAD's code, only what the plug-in and the
-// host program call. The Colors and GraphicsInterface namespaces hold one empty type each, so that the plug-in's
-// using directives compile; it calls nothing in them.
+// host program call.
 using System;
 
 namespace Autodesk.AutoCAD.Runtime
@@ -37,19 +36,5 @@ namespace Autodesk.AutoCAD.Runtime
         }
 
         public string DxfName { get; }
-    }
-}
-
-namespace Autodesk.AutoCAD.Colors
-{
-    public class Color
-    {
-    }
-}
-
-namespace Autodesk.AutoCAD.GraphicsInterface
-{
-    public class Drawable
-    {
     }
 }

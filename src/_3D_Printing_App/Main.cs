@@ -240,13 +240,13 @@ namespace _3D_Printing_App
 
                 Editor ed = doc.Editor;
 
-                PromptSelectionResult p = SelectSolids(ed, "\nSelect solid objects to print");
+                PromptSelectionResult selection = SelectSolids(ed, "\nSelect solid objects to print");
 
                 // A cancelled or empty selection falls through, so no file is written, nothing is
                 // uploaded and FACETRES is left as it was.
-                if (p.Status == PromptStatus.OK)
+                if (selection.Status == PromptStatus.OK)
                 {
-                    if (p.Value.Count > 0)
+                    if (selection.Value.Count > 0)
                     {
                         // An STL left at filePath by an earlier run is removed, so only what this run
                         // writes is uploaded.
@@ -254,18 +254,18 @@ namespace _3D_Printing_App
                         Transaction tr = doc.TransactionManager.StartTransaction();
                         using (tr)
                         {
-                            ObjectId[] p1 = p.Value.GetObjectIds();
+                            ObjectId[] ids = selection.Value.GetObjectIds();
                             string type;
                             // With a single pick, that object is written on its own; no union is
                             // done.
-                            if (p1.Length == 1)  //If only one item is selected
+                            if (ids.Length == 1)  //If only one item is selected
                             {
-                                type = (p1)[0].ObjectClass.DxfName;
+                                type = ids[0].ObjectClass.DxfName;
 
                                 switch (type)  //Get results if there is only one selection
                                 {
                                     case "3DSOLID":
-                                        Solid3d solidwork = tr.GetObject((p1)[0], OpenMode.ForWrite) as Solid3d;
+                                        Solid3d solidwork = tr.GetObject(ids[0], OpenMode.ForWrite) as Solid3d;
                                         if (solidwork != null)
                                         {
                                             Solid3d solclone = solidwork.Clone() as Solid3d;
@@ -285,7 +285,7 @@ namespace _3D_Printing_App
                                         }
                                         break;
                                     case "MESH":
-                                        SubDMesh solidmesh = tr.GetObject((p1)[0], OpenMode.ForWrite) as SubDMesh;
+                                        SubDMesh solidmesh = tr.GetObject(ids[0], OpenMode.ForWrite) as SubDMesh;
                                         if (solidmesh != null)
                                         {
                                             // A mesh has to become a Solid3d before it can be
@@ -306,7 +306,7 @@ namespace _3D_Printing_App
                                         break;
                                     case "INSERT":
                                         DBObjectCollection eBOs = new DBObjectCollection();
-                                        (tr.GetObject((p1)[0], OpenMode.ForRead) as BlockReference).Explode(eBOs);
+                                        (tr.GetObject(ids[0], OpenMode.ForRead) as BlockReference).Explode(eBOs);
                                         Solid3d blockclone = null;
                                         foreach (DBObject eBO in eBOs)
                                         {
@@ -348,14 +348,14 @@ namespace _3D_Printing_App
                             else     //if multiple items get selected
                             {
                                 Solid3d full3dsol = null;
-                                type = (p1)[0].ObjectClass.DxfName;
+                                type = ids[0].ObjectClass.DxfName;
                                 switch (type)
                                 {
                                     case "3DSOLID":
-                                        full3dsol = tr.GetObject((p1)[0], OpenMode.ForWrite) as Solid3d;
+                                        full3dsol = tr.GetObject(ids[0], OpenMode.ForWrite) as Solid3d;
                                         break;
                                     case "MESH":
-                                        SubDMesh solidmesh = tr.GetObject((p1)[0], OpenMode.ForWrite) as SubDMesh;
+                                        SubDMesh solidmesh = tr.GetObject(ids[0], OpenMode.ForWrite) as SubDMesh;
                                         if (solidmesh != null)
                                         {
                                             full3dsol = solidmesh.ConvertToSolid(true, true);
@@ -363,7 +363,7 @@ namespace _3D_Printing_App
                                         break;
                                     case "INSERT":
                                         DBObjectCollection eBOs = new DBObjectCollection();
-                                        (tr.GetObject((p1)[0], OpenMode.ForRead) as BlockReference).Explode(eBOs);
+                                        (tr.GetObject(ids[0], OpenMode.ForRead) as BlockReference).Explode(eBOs);
                                         foreach (DBObject eBO in eBOs)
                                         {
                                             // The block's first solid becomes the base and its other
@@ -397,17 +397,17 @@ namespace _3D_Printing_App
 
                                         // The loop starts at 1 because index 0 is already the
                                         // base.
-                                        for (int k = 1; k < p1.Length; k++)
+                                        for (int k = 1; k < ids.Length; k++)
                                         {
-                                            if (k == p1.Length - 1)
+                                            if (k == ids.Length - 1)
                                             {
                                                 lastone = true;
                                             }
-                                            type = (p1)[k].ObjectClass.DxfName;
+                                            type = ids[k].ObjectClass.DxfName;
                                             switch (type)
                                             {
                                                 case "3DSOLID":
-                                                    Solid3d solid = tr.GetObject((p1)[k], OpenMode.ForWrite) as Solid3d;
+                                                    Solid3d solid = tr.GetObject(ids[k], OpenMode.ForWrite) as Solid3d;
                                                     if (solid != null)
                                                     {
                                                         Solid3d solclone = solid.Clone() as Solid3d;
@@ -431,7 +431,7 @@ namespace _3D_Printing_App
                                                     }
                                                     break;
                                                 case "MESH":
-                                                    SubDMesh solidmesh = tr.GetObject((p1)[k], OpenMode.ForWrite) as SubDMesh;
+                                                    SubDMesh solidmesh = tr.GetObject(ids[k], OpenMode.ForWrite) as SubDMesh;
                                                     if (solidmesh != null)
                                                     {
                                                         Solid3d solidmeshclone = solidmesh.ConvertToSolid(true, true);
@@ -453,7 +453,7 @@ namespace _3D_Printing_App
                                                     break;
                                                 case "INSERT":
                                                     DBObjectCollection eBOs = new DBObjectCollection();
-                                                    (tr.GetObject((p1)[k], OpenMode.ForRead) as BlockReference).Explode(eBOs);
+                                                    (tr.GetObject(ids[k], OpenMode.ForRead) as BlockReference).Explode(eBOs);
                                                     foreach (DBObject eBO in eBOs)
                                                     {
                                                         Solid3d subsol = eBO as Solid3d;

@@ -230,7 +230,7 @@ namespace _3D_Printing_App
                 // This keeps only the text after the last backslash. If the name has no backslash,
                 // LastIndexOf returns -1 and the whole name is kept; for example
                 // "C:\\parts\\gear.dwg" gives "gear.dwg".
-                string currdoc = doc.Name.Substring(doc.Name.LastIndexOf("\\") + 1, doc.Name.Length - (doc.Name.LastIndexOf("\\") + 1));
+                string currdoc = doc.Name.Substring(doc.Name.LastIndexOf("\\") + 1);
                 // The buffer starts with the drawing name and gets a capacity of 260, and that
                 // capacity is passed to the native call as the buffer length. The call writes the
                 // temporary STL path back into it, and the STL is written there.
@@ -251,8 +251,7 @@ namespace _3D_Printing_App
                         // An STL left at filePath by an earlier run is removed, so only what this run
                         // writes is uploaded.
                         File.Delete(filePath);
-                        Transaction tr = doc.TransactionManager.StartTransaction();
-                        using (tr)
+                        using (Transaction tr = doc.TransactionManager.StartTransaction())
                         {
                             ObjectId[] ids = selection.Value.GetObjectIds();
                             string type;

@@ -289,16 +289,16 @@ namespace _3D_Printing_App
                                         {
                                             // A mesh has to become a Solid3d before it can be
                                             // checked for extents, moved and written with StlOut.
-                                            Solid3d s1 = solidmesh.ConvertToSolid(true, true);
-                                            if (s1 != null)
+                                            Solid3d solidmeshclone = solidmesh.ConvertToSolid(true, true);
+                                            if (solidmeshclone != null)
                                             {
-                                                if (s1.GeometricExtents.MinPoint.X < 0 || s1.GeometricExtents.MinPoint.Y < 0 || s1.GeometricExtents.MinPoint.Z < 0)
+                                                if (solidmeshclone.GeometricExtents.MinPoint.X < 0 || solidmeshclone.GeometricExtents.MinPoint.Y < 0 || solidmeshclone.GeometricExtents.MinPoint.Z < 0)
                                                 {
-                                                    MoveObject(s1, filePath, true);
+                                                    MoveObject(solidmeshclone, filePath, true);
                                                 }
                                                 else
                                                 {
-                                                    s1.StlOut(filePath, false);
+                                                    solidmeshclone.StlOut(filePath, false);
                                                 }
                                             }
                                         }

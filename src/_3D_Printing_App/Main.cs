@@ -524,11 +524,11 @@ namespace _3D_Printing_App
         {
             // The move goes from the minimum point of the mass-property extents to the target
             // point from checkLocation.
-            Point3d solocentroid = solclone.MassProperties.Extents.MinPoint;
+            Point3d minpoint = solclone.MassProperties.Extents.MinPoint;
             Point3d cent = checkLocation(solclone);
             // Worked example: with min (-5, 2, 3) and centroid (0, 4, 6), the target is (5, 4, 6)
             // and the vector is (10, 2, 3).
-            Vector3d movevector = solocentroid.GetVectorTo(cent);
+            Vector3d movevector = minpoint.GetVectorTo(cent);
             solclone.TransformBy(Matrix3d.Displacement(movevector));
             if (lastone)
             {
